@@ -127,6 +127,11 @@ namespace COMMPOINTLib
         void AboutBox();
     }
 
+    [ComImport, Guid("773AEEB7-610B-4F52-AF96-7564CCBA9F06"), CoClass(typeof(CommPointClass))]
+    public interface CommPoint : _DCommPoint, _DCommPointEvents_Event
+    {
+    }
+
     /// <summary>
     /// Source (event) interface of the control, also dispatch-only; the control fires these by
     /// DispId, so the numbers must match what it raises.
@@ -152,6 +157,17 @@ namespace COMMPOINTLib
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(5)]
         void Alarm([In] short error);
+    }
+
+    [ComEventInterface(typeof(_DCommPointEvents), typeof(_DCommPointEvents_EventProvider)), ComVisible(false)]
+    public interface _DCommPointEvents_Event
+    {
+        event _DCommPointEvents_StackerEmptyEventHandler StackerEmpty;
+        event _DCommPointEvents_StautsUpdateEventHandler StautsUpdate;
+        event _DCommPointEvents_HopperOnEventHandler HopperOn;
+        event _DCommPointEvents_CountEndEventHandler CountEnd;
+        event _DCommPointEvents_DblClickEventHandler DblClick;
+        event _DCommPointEvents_AlarmEventHandler Alarm;
     }
 
     /// <summary>

@@ -759,5 +759,17 @@ namespace COMMPOINTLib
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-552)]
         public virtual extern void AboutBox();
+        
+        public virtual extern event _DCommPointEvents_StackerEmptyEventHandler StackerEmpty;
+        
+        public virtual extern event _DCommPointEvents_StautsUpdateEventHandler StautsUpdate;
+        
+        public virtual extern event _DCommPointEvents_HopperOnEventHandler HopperOn;
+        
+        public virtual extern event _DCommPointEvents_CountEndEventHandler CountEnd;
+        
+        public virtual extern event _DCommPointEvents_DblClickEventHandler DblClick;
+        
+        public virtual extern event _DCommPointEvents_AlarmEventHandler Alarm;
     }
 }
