@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using COMMPOINTLib;
 using CommPointStub;
@@ -11,13 +12,31 @@ internal static class Program
     private static void Main()
     {
         var control = new CommPointControl(1000, 5000, 10000);
+        var commPoint = (CommPoint)Marshal.GetTypedObjectForIUnknown(Marshal.GetIUnknownForObject(control), typeof(CommPointClass));
+        int state = 0;
+
+        // Where Windows' runtime creates the event provider on the first handler added to
+        // CommPointClass, this creates the one that _DCommPointEvents_Event names, over the stand-in.
+        var attribute = (ComEventInterfaceAttribute)typeof(_DCommPointEvents_Event).GetCustomAttributes(typeof(ComEventInterfaceAttribute), false)[0];
+        var events = (_DCommPointEvents_Event)Activator.CreateInstance(attribute.EventProvider, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { control }, null);
+        _DCommPointEvents_StackerEmptyEventHandler stackerEmpty = status => Console.WriteLine("  event StackerEmpty({0})", status);
+        _DCommPointEvents_StautsUpdateEventHandler stautsUpdate = status => Console.WriteLine("  event StautsUpdate({0})", status);
+        _DCommPointEvents_HopperOnEventHandler hopperOn = status => Console.WriteLine("  event HopperOn({0})", status);
+        _DCommPointEvents_CountEndEventHandler countEnd = countState => Console.WriteLine("  event CountEnd({0})", countState);
+        _DCommPointEvents_DblClickEventHandler dblClick = () => Console.WriteLine("  event DblClick");
+        _DCommPointEvents_AlarmEventHandler alarm = error => Console.WriteLine("  event Alarm({0})", error);
+        events.StackerEmpty += stackerEmpty;
+        events.StautsUpdate += stautsUpdate;
+        events.HopperOn += hopperOn;
+        events.CountEnd += countEnd;
+        events.DblClick += dblClick;
+        events.Alarm += alarm;
+
         control.PutNotes(0, CommPointControl.Atm, 4);
         control.PutNotes(1, CommPointControl.Teller, 3);
         control.PutNotes(2, CommPointControl.Unfit, 2);
         control.PutNotes(1, CommPointControl.Suspect, 1);
         control.AddTicket(1, 1001, "4900000010017");
-        var commPoint = (CommPoint)Marshal.GetTypedObjectForIUnknown(Marshal.GetIUnknownForObject(control), typeof(CommPointClass));
-        int state = 0;
 
         Console.WriteLine("OpenDevice(\"\") = {0}, state {1}", commPoint.OpenDevice("", ref state), state);
         int handle = commPoint.OpenDevice("COM1", ref state);
@@ -75,7 +94,15 @@ internal static class Program
         Console.WriteLine("DispPropaty = {0}", commPoint.DispPropaty());
         commPoint.DoClick();
         commPoint.AboutBox();
+        control.DoubleClick();
         Console.WriteLine("CloseDevice = {0}, state {1}", commPoint.CloseDevice(handle, ref state), state);
+
+        events.StackerEmpty -= stackerEmpty;
+        events.StautsUpdate -= stautsUpdate;
+        events.HopperOn -= hopperOn;
+        events.CountEnd -= countEnd;
+        events.DblClick -= dblClick;
+        events.Alarm -= alarm;
     }
 
     private static string Show(object values)
