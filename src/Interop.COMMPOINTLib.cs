@@ -547,11 +547,30 @@ namespace COMMPOINTLib
         }
 
         /// <summary>
-        /// Dispose only suppresses finalization. It neither unadvises sinks nor releases the
-        /// connection point, so handlers have to be removed to disconnect them.
+        /// Dispose unadvises every sink still advised and releases the connection point, as the
+        /// last remove does; a later add finds the connection point again.
         /// </summary>
         public void Dispose()
         {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                if ((m_ConnectionPoint != null))
+                {
+                    int tmpCount = m_aEventSinkHelpers.Count;
+                    for (int i = 0; (i < tmpCount); i = (i + 1))
+                    {
+                        m_ConnectionPoint.Unadvise(((_DCommPointEvents_SinkHelper)(m_aEventSinkHelpers[i])).m_dwCookie);
+                    }
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                    m_ConnectionPoint = null;
+                    m_aEventSinkHelpers = null;
+                }
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
             System.GC.SuppressFinalize(this);
         }
     }
