@@ -39,38 +39,38 @@ namespace COMMPOINTLib
         /// Every advised sink receives every event, and each callback forwards only when its own
         /// delegate is set. A sink created for another event gets the same call and ignores it.
         /// </summary>
-        public void StackerEmpty(short a)
+        public void StackerEmpty(short status)
         {
             if ((m_StackerEmptyDelegate != null))
             {
-                m_StackerEmptyDelegate(a);
+                m_StackerEmptyDelegate(status);
                 return;
             }
         }
 
-        public void StautsUpdate(short a)
+        public void StautsUpdate(short status)
         {
             if ((m_StautsUpdateDelegate != null))
             {
-                m_StautsUpdateDelegate(a);
+                m_StautsUpdateDelegate(status);
                 return;
             }
         }
 
-        public void HopperOn(short a)
+        public void HopperOn(short status)
         {
             if ((m_HopperOnDelegate != null))
             {
-                m_HopperOnDelegate(a);
+                m_HopperOnDelegate(status);
                 return;
             }
         }
 
-        public void CountEnd(short a)
+        public void CountEnd(short state)
         {
             if ((m_CountEndDelegate != null))
             {
-                m_CountEndDelegate(a);
+                m_CountEndDelegate(state);
                 return;
             }
         }
@@ -88,11 +88,11 @@ namespace COMMPOINTLib
             }
         }
 
-        public void Alarm(short a)
+        public void Alarm(short error)
         {
             if ((m_AlarmDelegate != null))
             {
-                m_AlarmDelegate(a);
+                m_AlarmDelegate(error);
                 return;
             }
         }
