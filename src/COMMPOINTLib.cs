@@ -4,11 +4,11 @@ namespace COMMPOINTLib
     using System.Runtime.InteropServices;
 
     /// <summary>
-    /// Dispatch-only COM interface (InterfaceType 2 = InterfaceIsIDispatch), so every call goes
+    /// Dispatch-only COM interface (InterfaceIsIDispatch), so every call goes
     /// through IDispatch::Invoke by DispId. The DispId values, not the member order or names, bind
     /// each method; changing one silently calls a different device operation.
     /// </summary>
-    [ComImport, Guid("773AEEB7-610B-4F52-AF96-7564CCBA9F06"), TypeLibType(4112), InterfaceType(2)]
+    [ComImport, Guid("773AEEB7-610B-4F52-AF96-7564CCBA9F06"), TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDispatchable), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface _DCommPoint
     {
         /// <summary>
@@ -136,7 +136,7 @@ namespace COMMPOINTLib
     /// Source (event) interface of the control, also dispatch-only; the control fires these by
     /// DispId, so the numbers must match what it raises.
     /// </summary>
-    [ComImport, Guid("083EE9C4-BCEA-46DB-A17C-85E964CB4E53"), InterfaceType(2), TypeLibType((short) 0x1000)]
+    [ComImport, Guid("083EE9C4-BCEA-46DB-A17C-85E964CB4E53"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(TypeLibTypeFlags.FDispatchable)]
     public interface _DCommPointEvents
     {
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
