@@ -143,7 +143,7 @@ namespace COMMPOINTLib
             System.Runtime.InteropServices.ComTypes.IConnectionPoint tmpConnectionPoint = null;
             Guid tmpIID = new Guid(new byte[] { 196, 233, 62, 8, 234, 188, 219, 70, 161, 124, 133, 233, 100, 203, 78, 83 });
             m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out tmpConnectionPoint);
-            m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(tmpConnectionPoint));
+            m_ConnectionPoint = tmpConnectionPoint;
             // Init runs only while the connection point is null, which is also when the list has
             // been dropped, so a fresh list never replaces live sinks.
             m_aEventSinkHelpers = new System.Collections.ArrayList();
