@@ -16,55 +16,55 @@ namespace COMMPOINTLib
         /// an exception, so callers must check the returned value themselves.
         /// </summary>
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x21)]
+        [DispId(33)]
         int OpenDevice([In, MarshalAs(UnmanagedType.BStr)] string bsCommPort, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x22)]
+        [DispId(34)]
         int CloseDevice([In] int lHandle, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x23)]
+        [DispId(35)]
         int StartTransaction([In] int lHandle, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x24)]
+        [DispId(36)]
         int DispPropaty();
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x25)]
+        [DispId(37)]
         int GetStackerConfigs([In] int lHandle, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x26)]
+        [DispId(38)]
         int SetStackerConfig([In] int lHandle, [In] int lConfigNo, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x27)]
+        [DispId(39)]
         int SetBatchSize([In] int lHandle, [In, MarshalAs(UnmanagedType.Struct)] object lsaryBatchNum, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(40)]
         int GetCounts([In] int lHandle, [MarshalAs(UnmanagedType.Struct)] ref object lpsaryDnmCount, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x29)]
+        [DispId(41)]
         int EndTransaction([In] int lHandle, [MarshalAs(UnmanagedType.Struct)] ref object lpsaryDnmCount, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x2a)]
+        [DispId(42)]
         int CancelTransaction([In] int lHandle, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x2b)]
+        [DispId(43)]
         int GetEndTransCounts([In] int lHandle, [MarshalAs(UnmanagedType.Struct)] ref object lpsaryDnmCount, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x2c)]
+        [DispId(44)]
         int GetCancelCounts([In] int lHandle, [MarshalAs(UnmanagedType.Struct)] ref object lpsaryDnmCount, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x2d)]
+        [DispId(45)]
         int StopCount([In] int lHandle, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x2e)]
+        [DispId(46)]
         int StartCount([In] int lHandle, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x2f)]
+        [DispId(47)]
         int IsHopperEmpty([In] int lHandle, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x30)]
+        [DispId(48)]
         int IsSuspectEmpty([In] int lHandle, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x31)]
+        [DispId(49)]
         int IsRejectEmpty([In] int lHandle, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(50)]
@@ -77,50 +77,50 @@ namespace COMMPOINTLib
         [DispId(-551)]
         void DoClick();
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x33)]
+        [DispId(51)]
         int CurrencyUpdate([In] int lHandle, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x34)]
+        [DispId(52)]
         int OpenSubDevice([In, MarshalAs(UnmanagedType.BStr)] string bsCommPort, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x35)]
+        [DispId(53)]
         int CloseSubDevice([In] int lHandle, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x36)]
+        [DispId(54)]
         int ResetDevice([In] int lHandle, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x37)]
+        [DispId(55)]
         int GetTicketCount();
         /// <summary>
         /// Returns a bool rather than an int status. sAvailable, lSerialNumber and bstrBarCode are
         /// plain ref, so their contents come back from the control for the ticket at lIndex.
         /// </summary>
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x38)]
+        [DispId(56)]
         bool GetTicketInfo(int lIndex, ref short sAvailable, ref int lSerialNumber, [MarshalAs(UnmanagedType.BStr)] ref string bstrBarCode);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x39)]
+        [DispId(57)]
         int InitialFileRead([In, MarshalAs(UnmanagedType.BStr)] string pstrFileAddress);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x3a)]
+        [DispId(58)]
         int GetCountsWithCorrect([In] int lHandle, [MarshalAs(UnmanagedType.Struct)] ref object lpsaryDnmCount, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x3b)]
+        [DispId(59)]
         int GetSettingData([In] int lHandle, [MarshalAs(UnmanagedType.Struct)] ref object lpsaryMachineSetting, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(60)]
         int GetCountsATM([In] int lHandle, [MarshalAs(UnmanagedType.Struct)] ref object lpsaryDnmCount, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x3d)]
+        [DispId(61)]
         int GetCountsTLR([In] int lHandle, [MarshalAs(UnmanagedType.Struct)] ref object lpsaryDnmCount, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x3e)]
+        [DispId(62)]
         int GetCountsUNFIT([In] int lHandle, [MarshalAs(UnmanagedType.Struct)] ref object lpsaryDnmCount, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x3f)]
+        [DispId(63)]
         int GetRemainBatch([In] int lHandle, [MarshalAs(UnmanagedType.Struct)] ref object lpsaryDnmCount, [MarshalAs(UnmanagedType.Struct)] ref object lpsaryDenomi, [MarshalAs(UnmanagedType.Struct)] ref object lpsaryBillKind, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x40)]
+        [DispId(64)]
         int GetRemainStacker([In] int lHandle, [In, Out] ref int lpRemainStacker, [In, Out] ref int lpMachineState);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-552)]
